@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -51,6 +51,7 @@ namespace QUAVIRA
 
         public void StartCapture()
         {
+            mIsResolutionSet = false;
             this.mCamera.Start();
         }
 
@@ -133,10 +134,8 @@ namespace QUAVIRA
 
                 if (mIsRecording)
                 {
-                    // Overlay position uses display size, not frame size, so on a frame smaller
-                    // than the display the text can fall outside the image.
-                    int x = mDisplay.Width - 200;
-                    int y = mDisplay.Height - 30;
+                    int x = mbitmap.Width - 200;
+                    int y = mbitmap.Height - 30;
                     Graphics g = Graphics.FromImage(mbitmap);
                     using (Font drawFont = new Font("Tahoma", 10, FontStyle.Bold))
                     {
@@ -157,8 +156,8 @@ namespace QUAVIRA
         {
             VideoFileWriter writer = null;
             DateTime start = DateTime.MinValue;
-            // The loop spins without sleeping while the queue is empty; it exits only after
-            // StopRecording clears the flag, and frames still queued then are not written.
+            // The loop waits briefly while the queue is empty; after StopRecording clears the
+            // flag, it writes the frames still queued before the file is closed.
             do
             {
                 // Start is MinValue at first, so the first pass always opens a file. A new file
@@ -172,22 +171,26 @@ namespace QUAVIRA
                         writer.Dispose();
                     }
                     writer = new VideoFileWriter();
-                    // Width and height come from the first frame, so frames must have arrived
-                    // before recording starts or the file opens with zero size. Files are written
-                    // at 12 frames per second regardless of the camera rate.
+                    // Width and height come from the first frame since the last start, so frames
+                    // must have arrived before recording starts or the file opens with zero size.
+                    // Files are written at 12 frames per second regardless of the camera rate.
                     writer.Open(Global.mVideoPath + Global.mVideoName + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".avi", mWidth, mHeight, 12);
                     start = DateTime.Now;
                 }
 
-                // Queue is filled on the camera thread and drained here without locking.
-                if (mRecordFrames.Count > 0)
+                Bitmap bitmap;
+                if (mRecordFrames.TryDequeue(out bitmap))
                 {
-                    using (Bitmap bitmap = mRecordFrames.Dequeue())
+                    using (bitmap)
                     {
                         writer.WriteVideoFrame(bitmap);
                     }
                 }
-            } while (mIsRecording);
+                else
+                {
+                    Thread.Sleep(10);
+                }
+            } while (mIsRecording || !mRecordFrames.IsEmpty);
 
             if (writer != null)
             {
@@ -239,8 +242,8 @@ namespace QUAVIRA
             // been displayed yet.
             using (Bitmap bitmapImage = (Bitmap)mDisplay.Image.Clone())
             {
-                int x = mDisplay.Width - 200;
-                int y = mDisplay.Height - 30;
+                int x = bitmapImage.Width - 200;
+                int y = bitmapImage.Height - 30;
                 Graphics g = Graphics.FromImage(bitmapImage);
                 using (Font drawFont = new Font("Tahoma", 10, FontStyle.Bold))
                 {
@@ -271,7 +274,7 @@ namespace QUAVIRA
         {
             // File names carry the time to the second, so two snapshots within one second
             // overwrite each other.
-            bitmap.Save(Global.mSnapshotPath + Global.mSnapshotName + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".bmp");
+            bitmap.Save(Global.mSnapshotPath + Global.mSnapshotName + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".bmp", ImageFormat.Bmp);
         }
 
         void SnapshotJPEG(Bitmap bitmap)
@@ -353,7 +356,7 @@ namespace QUAVIRA
         int mShowRecordMarkerCount = 0;
 
         public string mRecordingPath = "recording";
-        Queue<Bitmap> mRecordFrames = new Queue<Bitmap>();
+        ConcurrentQueue<Bitmap> mRecordFrames = new ConcurrentQueue<Bitmap>();
 
         Bitmap mbitmap = null;
     }
