@@ -38,11 +38,12 @@ namespace QUAVIRA
                 foreach (var videoCapabilities in mSnapshotCapabilities)
                 {
                     // Only a 640x480 snapshot capability enables hardware snapshots; the last
-                    // match wins but the handler is attached once per match.
+                    // match wins and the handler is attached once.
                     if (videoCapabilities.FrameSize.Width == 640 && videoCapabilities.FrameSize.Height == 480)
                     {
                         mCamera.ProvideSnapshots = true;
                         mCamera.SnapshotResolution = videoCapabilities;
+                        mCamera.SnapshotFrame -= new NewFrameEventHandler(videoDevice_SnapshotFrame);
                         mCamera.SnapshotFrame += new NewFrameEventHandler(videoDevice_SnapshotFrame);
                     }
                 }
@@ -123,14 +124,18 @@ namespace QUAVIRA
                     mIsResolutionSet = true;
                 }
 
-                // PictureBox image is a separate clone, so disposing it here does not touch the
-                // working frame.
-                if (mDisplay.Image != null)
+                // PictureBox image is a separate clone, swapped on the window's thread so a paint
+                // never meets a disposed image.
+                Bitmap display = (Bitmap)mbitmap.Clone();
+                mDisplay.BeginInvoke(new Action(() =>
                 {
-                    mDisplay.Image.Dispose();
-                }
+                    if (mDisplay.Image != null)
+                    {
+                        mDisplay.Image.Dispose();
+                    }
 
-                mDisplay.Image = (Bitmap)mbitmap.Clone();
+                    mDisplay.Image = display;
+                }));
 
                 if (mIsRecording)
                 {
@@ -141,6 +146,7 @@ namespace QUAVIRA
                     {
                         g.DrawString(DateTime.Now.ToString(), drawFont, Brushes.Green, new Point(x, y));
                     }
+                    g.Dispose();
  
                     // Recorder owns and disposes each queued clone after writing it.
                     mRecordFrames.Enqueue((Bitmap)mbitmap.Clone());
@@ -233,6 +239,7 @@ namespace QUAVIRA
             // blocks that device callback for a second.
             Bitmap bitmapImage = (Bitmap)eventArgs.Frame.Clone();
             Snapshot(bitmapImage);
+            bitmapImage.Dispose();
             Thread.Sleep(1000);
         }
 
@@ -249,6 +256,7 @@ namespace QUAVIRA
                 {
                     g.DrawString(DateTime.Now.ToString(), drawFont, Brushes.Green, new Point(x, y));
                 }
+                g.Dispose();
             
                 Snapshot(bitmapImage);
             }
@@ -352,7 +360,7 @@ namespace QUAVIRA
         int mWidth;
         int mHeight;
 
-        bool mIsRecording = false;
+        volatile bool mIsRecording = false;
         int mShowRecordMarkerCount = 0;
 
         public string mRecordingPath = "recording";

@@ -15,12 +15,12 @@ namespace QUAVIRA
             Application.SetCompatibleTextRenderingDefault(false);
             try
             {
-                // Any exception escaping the form ends the program silently, with no message
-                // shown.
                 Application.Run(new Form1());
             }
             catch (Exception ex)
-            { }
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }

@@ -37,9 +37,20 @@ namespace QUAVIRA.Tests
         {
             AdvCamera camera = Start(1);
             WaitForNewFrame(mView);
+            // Painting while frames arrive never meets a disposed frame.
+            using (Bitmap canvas = new Bitmap(640, 480))
+            {
+                for (int i = 0; i < 10000; i++)
+                {
+                    mView.DrawToBitmap(canvas, mView.ClientRectangle);
+                    Application.DoEvents();
+                }
+            }
             camera.StopCapture();
+            Application.DoEvents();
             Image last = mView.Image;
             Thread.Sleep(300);
+            Application.DoEvents();
             Assert.Same(last, mView.Image);
         }
 
@@ -133,6 +144,7 @@ namespace QUAVIRA.Tests
         // As the main window joins it: the first camera of the device list, shown in mView.
         private AdvCamera NewCamera()
         {
+            mView.CreateControl();
             FilterInfo device = new FilterInfoCollection(FilterCategory.VideoInputDevice)[0];
             return new AdvCamera(mView, device.MonikerString, device.Name);
         }
@@ -154,7 +166,7 @@ namespace QUAVIRA.Tests
             WaitFor(() => view.Image != null && view.Image != seen);
         }
 
-        // The camera thread disposes the shown frame before it shows the next, so a read may fail.
+        // A condition may read the view before its first frame.
         private static void WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 2000; i++)
