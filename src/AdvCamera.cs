@@ -98,7 +98,7 @@ namespace QUAVIRA
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
         }
 
@@ -152,7 +152,7 @@ namespace QUAVIRA
                     mRecordFrames.Enqueue((Bitmap)mbitmap.Clone());
                 }
             }
-            catch (System.InvalidOperationException e)
+            catch (InvalidOperationException)
             {
 
             }
